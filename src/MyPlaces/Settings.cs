@@ -1,18 +1,11 @@
-using Coding4Fun.Toolkit.Controls;
 using System;
 using System.Collections.Generic;
 using System.IO.IsolatedStorage;
 using System.IO;
 using System.Linq;
-using System.Windows;
-using System.Windows.Controls;
-using Microsoft.Phone.Controls;
 using MyPlaces.ViewModel;
 using MyPlaces.Model;
-using Microsoft.Phone.Maps.Controls;
-using System.Device.Location;
 using System.Xml;
-using Microsoft.Phone.Shell;
 using System.Xml.Linq;
 
 namespace MyPlaces

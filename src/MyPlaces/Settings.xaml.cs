@@ -85,7 +85,7 @@ namespace MyPlaces
             // Update search distance text as slider is moved
             Dispatcher.BeginInvoke(() =>
             {
-                distanceText.Text = string.Format(Resources.AppResources.SearchDistanceText, Math.Round(distanceSlider.Value, 1));
+                distanceText.Text = string.Format(MyPlaces.Resources.AppResources.SearchDistanceText, Math.Round(distanceSlider.Value, 1));
                 _searchDistance = Math.Round(distanceSlider.Value, 3);  // 3 decimal places
             });
         }
@@ -95,7 +95,7 @@ namespace MyPlaces
             // Update dynamic tracking distance text as slider is moved
             Dispatcher.BeginInvoke(() =>
             {
-                dynamicSettingsText.Text = String.Format(Resources.AppResources.DynamicTrackingDistanceText, Math.Round(dynamicSlider.Value, 0));
+                dynamicSettingsText.Text = String.Format(MyPlaces.Resources.AppResources.DynamicTrackingDistanceText, Math.Round(dynamicSlider.Value, 0));
                 _dynamicPosition = Math.Round(dynamicSlider.Value, 0);
             });
         }
@@ -194,7 +194,7 @@ namespace MyPlaces
             }
             Settings.CreateXmlSettingsFile(Math.Round(distanceSlider.Value, 0).ToString(), dynamicSwitch.IsChecked.ToString(), dynamicSlider.Value.ToString(), allowedLicenses);
             // Tell user it is saved
-            MessageBox.Show(Resources.AppResources.SettingsConfirmationText, Resources.AppResources.SettingsConfirmationTitle, MessageBoxButton.OK);
+            MessageBox.Show(MyPlaces.Resources.AppResources.SettingsConfirmationText, MyPlaces.Resources.AppResources.SettingsConfirmationTitle, MessageBoxButton.OK);
             if (NavigationService.CanGoBack) NavigationService.GoBack();
         }
     }    

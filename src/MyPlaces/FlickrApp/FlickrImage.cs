@@ -120,5 +120,10 @@ namespace MyPlaces
 
         public List<FlickrPhoto> photo { get; set; }
     }
+    class FlickrData
+    {
+        public FlickrPhotos photos { get; set; }
+        public string stat { get; set; }
+    }
 
 }
