@@ -191,6 +191,8 @@ namespace MyPlaces
                 PlaceDescription.Text = item.Description;
                 coordinatesText.Text = item.Coordinates;
                 coordinatesText.IsReadOnly = true;
+                _latitude = Convert.ToDouble(item.Coordinates.Substring(0, item.Coordinates.IndexOf(" &")));
+                _longitude = Convert.ToDouble(item.Coordinates.Substring(item.Coordinates.IndexOf("& ") + 2));
 
                 if (e.NavigationMode != NavigationMode.Back)
                 {
@@ -525,7 +527,6 @@ namespace MyPlaces
                         });
                     }
 
-                    isolationContainer.DeleteFile("favouriteItems.json");
                     using (IsolatedStorageFileStream _stream = isolationContainer.OpenFile("favouriteItems.json", FileMode.Create))
                     {
                         var _writer = new BinaryWriter(_stream);
@@ -818,7 +819,7 @@ namespace MyPlaces
                     {
                         using (var myIsolatedStorage = IsolatedStorageFile.GetUserStoreForApplication())
                         {
-                            myIsolatedStorage.DeleteFile(soundNotes[item].Title);
+                            myIsolatedStorage.DeleteFile(soundNotes[item].FilePath);
                         }
 
                         soundNotes.RemoveAt(item);
@@ -837,7 +838,7 @@ namespace MyPlaces
                     {
                         using (var myIsolatedStorage = IsolatedStorageFile.GetUserStoreForApplication())
                         {
-                            myIsolatedStorage.DeleteFile(tempSoundNotes[item].Title);
+                            myIsolatedStorage.DeleteFile(tempSoundNotes[item].FilePath);
                         }
 
                         tempSoundNotes.RemoveAt(item);

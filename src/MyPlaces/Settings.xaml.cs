@@ -103,7 +103,7 @@ namespace MyPlaces
 
         #region Switch Flickr Licenses Methods
 
-        private void licenses_Tap(object sender, GestureEventArgs e)
+        private void licenses_Tap(object sender, System.Windows.Input.GestureEventArgs e)
         {
             // Show the licenses panel
             ContentPanel.Visibility = Visibility.Collapsed;
