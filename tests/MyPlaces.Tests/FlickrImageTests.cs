@@ -1,0 +1,86 @@
+using System.Linq;
+using System.Net;
+using System.Net.Http;
+using System.Net.Sockets;
+using System.Threading.Tasks;
+using FlickrApi;
+using Xunit;
+
+namespace MyPlaces.Tests
+{
+    // The Flickr search that the Photos page runs, against the Flickr stand-in (stubs/FlickrApi).
+    public class FlickrImageTests
+    {
+        private const double Latitude = 50.086506, Longitude = 14.411292;
+
+        private static int FreePort()
+        {
+            var listener = new TcpListener(IPAddress.Loopback, 0);
+            listener.Start();
+            int port = ((IPEndPoint)listener.LocalEndpoint).Port;
+            listener.Stop();
+            return port;
+        }
+
+        private static void UseProxy(int port)
+        {
+            HttpClient.DefaultProxy = new WebProxy("http://127.0.0.1:" + port);
+        }
+
+        [Fact]
+        public async Task GetFlickrImages_GivesThePhotosWithinTheRadiusUnderTheAllowedLicences()
+        {
+            int port = FreePort();
+            var flickr = FlickrApiStandIn.Start(port);
+            try
+            {
+                UseProxy(port);
+
+                var images = await FlickrImage.GetFlickrImages("key", "", "3", "4%2C5%2C6%2C7", Latitude, Longitude);
+
+                // Not the Vltava embankment (licence 0), nor Troja (3.3 km away) or Brno
+                var expected = new[]
+                {
+                    "http://farm8.staticflickr.com/7301/8100000001_a1b2c3d4e5",
+                    "http://farm8.staticflickr.com/7302/8100000002_f6e5d4c3b2",
+                    "http://farm6.staticflickr.com/5511/8100000003_0a9b8c7d6e",
+                    "http://farm4.staticflickr.com/3821/8100000005_9e8d7c6b5a",
+                    "http://farm8.staticflickr.com/7304/8100000006_5a4b3c2d1e"
+                };
+                Assert.Equal(expected.Select(url => url + "_n.jpg"), images.Select(image => image.Image320.ToString()));
+                Assert.Equal(expected.Select(url => url + "_b.jpg"), images.Select(image => image.Image1024.ToString()));
+            }
+            finally
+            {
+                await flickr.StopAsync();
+            }
+        }
+
+        [Fact]
+        public async Task GetFlickrImages_WithoutAnApiKey_GivesAnEmptyList()
+        {
+            int port = FreePort();
+            var flickr = FlickrApiStandIn.Start(port);
+            try
+            {
+                UseProxy(port);
+
+                var images = await FlickrImage.GetFlickrImages("", "", "3", "4%2C5%2C6%2C7", Latitude, Longitude);
+
+                Assert.Empty(images);
+            }
+            finally
+            {
+                await flickr.StopAsync();
+            }
+        }
+
+        [Fact]
+        public async Task GetFlickrImages_WithNothingListening_GivesNull()
+        {
+            UseProxy(FreePort());
+
+            Assert.Null(await FlickrImage.GetFlickrImages("key", "", "3", "4%2C5%2C6%2C7", Latitude, Longitude));
+        }
+    }
+}
