@@ -484,7 +484,7 @@ namespace MyPlaces
             aboutItem.Click += aboutItem_Click;
         }
 
-        private void aboutItem_Click(object sender, EventArgs e)
+        internal static void aboutItem_Click(object sender, EventArgs e)
         {
             var _aboutPrompt = new AboutPrompt();
             _aboutPrompt.Title = "MyPlaces";

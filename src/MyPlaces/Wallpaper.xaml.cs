@@ -54,6 +54,9 @@ namespace MyPlaces
             ApplicationBar.MenuItems.Add(aboutMenuItem);
 
             wallpaperButton.Click += appBarWallpaperButton_Click;
+            settingsMenuItem.Click += (sender, e) => NavigationService.Navigate(new Uri("/Settings.xaml", UriKind.Relative));
+            helpMenuItem.Click += (sender, e) => NavigationService.Navigate(new Uri("/help.xaml", UriKind.Relative));
+            aboutMenuItem.Click += MainPage.aboutItem_Click;
         }
 
         protected override void OnNavigatedTo(System.Windows.Navigation.NavigationEventArgs e)

@@ -1,3 +1,4 @@
+using System.Collections.Generic;
 using System.Linq;
 using System.Net;
 using System.Net.Http;
@@ -27,28 +28,15 @@ namespace MyPlaces.Tests
             HttpClient.DefaultProxy = new WebProxy("http://127.0.0.1:" + port);
         }
 
-        [Fact]
-        public async Task GetFlickrImages_GivesThePhotosWithinTheRadiusUnderTheAllowedLicences()
+        // Searches as the Photos page does, with the stand-in listening on a free port
+        private static async Task<List<FlickrImage>> SearchThroughTheStandIn(string apiKey)
         {
             int port = FreePort();
             var flickr = FlickrApiStandIn.Start(port);
             try
             {
                 UseProxy(port);
-
-                var images = await FlickrImage.GetFlickrImages("key", "", "3", "4%2C5%2C6%2C7", Latitude, Longitude);
-
-                // Not the Vltava embankment (licence 0), nor Troja (3.3 km away) or Brno
-                var expected = new[]
-                {
-                    "http://farm8.staticflickr.com/7301/8100000001_a1b2c3d4e5",
-                    "http://farm8.staticflickr.com/7302/8100000002_f6e5d4c3b2",
-                    "http://farm6.staticflickr.com/5511/8100000003_0a9b8c7d6e",
-                    "http://farm4.staticflickr.com/3821/8100000005_9e8d7c6b5a",
-                    "http://farm8.staticflickr.com/7304/8100000006_5a4b3c2d1e"
-                };
-                Assert.Equal(expected.Select(url => url + "_n.jpg"), images.Select(image => image.Image320.ToString()));
-                Assert.Equal(expected.Select(url => url + "_b.jpg"), images.Select(image => image.Image1024.ToString()));
+                return await FlickrImage.GetFlickrImages(apiKey, "", "3", "4%2C5%2C6%2C7", Latitude, Longitude);
             }
             finally
             {
@@ -57,22 +45,27 @@ namespace MyPlaces.Tests
         }
 
         [Fact]
+        public async Task GetFlickrImages_GivesThePhotosWithinTheRadiusUnderTheAllowedLicences()
+        {
+            var images = await SearchThroughTheStandIn("key");
+
+            // Not the Vltava embankment (licence 0), nor Troja (3.3 km away) or Brno
+            var expected = new[]
+            {
+                "http://farm8.staticflickr.com/7301/8100000001_a1b2c3d4e5",
+                "http://farm8.staticflickr.com/7302/8100000002_f6e5d4c3b2",
+                "http://farm6.staticflickr.com/5511/8100000003_0a9b8c7d6e",
+                "http://farm4.staticflickr.com/3821/8100000005_9e8d7c6b5a",
+                "http://farm8.staticflickr.com/7304/8100000006_5a4b3c2d1e"
+            };
+            Assert.Equal(expected.Select(url => url + "_n.jpg"), images.Select(image => image.Image320.ToString()));
+            Assert.Equal(expected.Select(url => url + "_b.jpg"), images.Select(image => image.Image1024.ToString()));
+        }
+
+        [Fact]
         public async Task GetFlickrImages_WithoutAnApiKey_GivesAnEmptyList()
         {
-            int port = FreePort();
-            var flickr = FlickrApiStandIn.Start(port);
-            try
-            {
-                UseProxy(port);
-
-                var images = await FlickrImage.GetFlickrImages("", "", "3", "4%2C5%2C6%2C7", Latitude, Longitude);
-
-                Assert.Empty(images);
-            }
-            finally
-            {
-                await flickr.StopAsync();
-            }
+            Assert.Empty(await SearchThroughTheStandIn(""));
         }
 
         [Fact]
