@@ -200,7 +200,7 @@ namespace MyPlaces
                 // vyznač mi pozici
                 ShowMe(gpsCoordinates);
                 //čekej jednu vteřinu než se mapa nacenruje
-                Thread.Sleep(1000);
+                await Tasks.Task.Delay(1000);
 
                 if (_dynamicTracking)
                     DynamicCoordinates();
@@ -267,12 +267,19 @@ namespace MyPlaces
             MyPlacesMap.Layers.Add(vrstva);
         }
 
+        private GeoCoordinateWatcher watcher;
+
         /// <summary>
         /// Poslouchá mi těch GPS změny a aktualizuje to v reálném čase
         /// </summary>
         private void DynamicCoordinates()
         {
-            var watcher = new GeoCoordinateWatcher(GeoPositionAccuracy.High) { MovementThreshold = _distanceUpdate };
+            if (watcher != null)
+            {
+                watcher.Stop();
+                watcher.Dispose();
+            }
+            watcher = new GeoCoordinateWatcher(GeoPositionAccuracy.High) { MovementThreshold = _distanceUpdate };
             watcher.PositionChanged += watcher_PositionChanged;
             watcher.Start();
         }

@@ -102,13 +102,23 @@ namespace MyPlaces
 
             SetProgressIndicator(true, AppResources.SavingImagesText);
 
-            flickrList = new List<FlickrImage>();
+            var savedImages = new List<FlickrImage>();
             var client = new HttpClient();
             foreach (FlickrImage image in PhotosList.SelectedItems)
             {
                 // Saved under the name SaveFavourites, FavouriteListDetail and Wallpaper read it by
                 string fileName = Convert.ToString(image.Image320).Remove(0, 20);
-                byte[] fileBytes = await client.GetByteArrayAsync(image.Image320);
+                byte[] fileBytes;
+                try
+                {
+                    fileBytes = await client.GetByteArrayAsync(image.Image320);
+                }
+                catch (HttpRequestException)
+                {
+                    SetProgressIndicator(false, string.Empty);
+                    MessageBox.Show(AppResources.FlickrErrorText, AppResources.FlickrErrorTitle, MessageBoxButton.OK);
+                    return;
+                }
                 using (var iso = IsolatedStorageFile.GetUserStoreForApplication())
                 {
                     iso.CreateDirectory(Path.GetDirectoryName(fileName));
@@ -118,8 +128,9 @@ namespace MyPlaces
                     }
                 }
 
-                flickrList.Add(image);
+                savedImages.Add(image);
             }
+            flickrList = savedImages;
 
             SetProgressIndicator(false, string.Empty);
 

@@ -71,6 +71,8 @@ namespace MyPlaces
                 //Move recording from temp to persistent storage
                 using (IsolatedStorageFile iso = IsolatedStorageFile.GetUserStoreForApplication())
                 {
+                    AudioPlayer.Source = null;
+                    _audioStream.Dispose();
                     iso.MoveFile(tempFileName, sound.FilePath);
                     if (iso.FileExists(tempFileName))
                         iso.DeleteFile(tempFileName);
@@ -116,6 +118,8 @@ namespace MyPlaces
 
             using (IsolatedStorageFile iso = IsolatedStorageFile.GetUserStoreForApplication())
             {
+                if (tempFileName != null)
+                    iso.DeleteFile(tempFileName);
                 tempFileName = string.Format("{0}.wav", DateTime.Now.ToFileTime());
                 byte[] data = buffer.GetWavAsByteArray(_recorder.SampleRate, 1, 16);
                 _audioStream = iso.CreateFile(tempFileName);

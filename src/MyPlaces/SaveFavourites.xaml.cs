@@ -63,12 +63,16 @@ namespace MyPlaces
         private bool loadedSounds = false;
 
         private CameraCaptureTask cameraCaptureTask;
+        private IsolatedStorageFileStream soundStream;
 
         public SaveFavourites()
         {
             InitializeComponent();
             categoryList.ItemsSource = Categories;
             categoryList.SummaryForSelectedItemsDelegate += SumarizeItems;
+
+            cameraCaptureTask = new CameraCaptureTask();
+            cameraCaptureTask.Completed += new System.EventHandler<PhotoResult>(cameraCaptureTask_Completed);
         }
 
         private string SumarizeItems(IList items)
@@ -128,6 +132,7 @@ namespace MyPlaces
                         x.Title = RecordAudio.soundNote.Title;
                         x.FilePath = RecordAudio.soundNote.FilePath;
                         soundNotes.Add(x);
+                        RecordAudio.soundNote = null;
                         SoundNotes.DataContext = soundNotes;
                         SoundNotes.Visibility = System.Windows.Visibility.Visible;
                         AddSoundNote.Text = AppResources.AddAnotherSoundNote;
@@ -328,6 +333,7 @@ namespace MyPlaces
                             soundNote.Title = RecordAudio.soundNote.Title;
                             soundNote.FilePath = RecordAudio.soundNote.FilePath;
                             tempSoundNotes.Add(soundNote);
+                            RecordAudio.soundNote = null;
                         }
 
                         if (tempSoundNotes.Count > 0)
@@ -543,11 +549,15 @@ namespace MyPlaces
                         int item = FavouriteItem.Count - 1;
                         try
                         {
-                            Photos.flickrList.Clear();
+                            if (Photos.flickrList != null)
+                                Photos.flickrList.Clear();
                             FavouriteItem.Clear();
-                            tempList.Clear();
-                            tempNames.Clear();
-                            tempSoundNotes.Clear();
+                            if (tempList != null)
+                                tempList.Clear();
+                            if (tempNames != null)
+                                tempNames.Clear();
+                            if (tempSoundNotes != null)
+                                tempSoundNotes.Clear();
                             RecordAudio.soundNote = null;
                             try
                             {
@@ -640,10 +650,7 @@ namespace MyPlaces
 
         private void AddCameraPhotos_Tap(object sender, System.Windows.Input.GestureEventArgs e)
         {
-            cameraCaptureTask = new CameraCaptureTask();
-
             cameraCaptureTask.Show();
-            cameraCaptureTask.Completed += new System.EventHandler<PhotoResult>(cameraCaptureTask_Completed);
         }
 
         void cameraCaptureTask_Completed(object sender, Microsoft.Phone.Tasks.PhotoResult e)
@@ -688,6 +695,7 @@ namespace MyPlaces
                 using (var stream = iso.CreateFile(name))
                 {
                     var imgg = new BitmapImage();
+                    image.Seek(0, SeekOrigin.Begin);
                     imgg.SetSource(image);
                     WriteableBitmap wb = new WriteableBitmap(imgg);
                     wb.SaveJpeg(stream, wb.PixelWidth, wb.PixelHeight, 0, 100);
@@ -794,11 +802,10 @@ namespace MyPlaces
             {
                 using (var myIsolatedStorage = IsolatedStorageFile.GetUserStoreForApplication())
                 {
-                    using (IsolatedStorageFileStream fileStream = myIsolatedStorage.OpenFile(selectedSound.FilePath, System.IO.FileMode.Open, System.IO.FileAccess.Read))
-                    {
-                        AudioPlayer.SetSource(fileStream);
-                        fileStream.Dispose();
-                    }
+                    if (soundStream != null)
+                        soundStream.Dispose();
+                    soundStream = myIsolatedStorage.OpenFile(selectedSound.FilePath, System.IO.FileMode.Open, System.IO.FileAccess.Read);
+                    AudioPlayer.SetSource(soundStream);
                 }
                 img.Source = (ImageSource)new ImageSourceConverter().ConvertFromString("/Assets/icons/appbar.stopL.png");
                 lb.SelectedItem = null;
@@ -814,6 +821,10 @@ namespace MyPlaces
                 MessageBoxResult res = MessageBox.Show(AppResources.DeleteSoundText, AppResources.DeleteSoundTitleText, MessageBoxButton.OKCancel);
                 if (res == MessageBoxResult.OK)
                 {
+                    AudioPlayer.Source = null;
+                    if (soundStream != null)
+                        soundStream.Dispose();
+
                     SoundNotes.DataContext = null;
                     if (!editationMode)
                     {

@@ -192,7 +192,7 @@ namespace MyPlaces
             {
                 store.DeleteFile("settings.xml");
             }
-            Settings.CreateXmlSettingsFile(Math.Round(distanceSlider.Value, 0).ToString(), dynamicSwitch.IsChecked.ToString(), dynamicSlider.Value.ToString(), allowedLicenses);
+            Settings.CreateXmlSettingsFile(Math.Round(distanceSlider.Value, 1).ToString(), dynamicSwitch.IsChecked.ToString(), dynamicSlider.Value.ToString(), allowedLicenses);
             // Tell user it is saved
             MessageBox.Show(MyPlaces.Resources.AppResources.SettingsConfirmationText, MyPlaces.Resources.AppResources.SettingsConfirmationTitle, MessageBoxButton.OK);
             if (NavigationService.CanGoBack) NavigationService.GoBack();

@@ -116,6 +116,9 @@ namespace MyPlaces
 
         private void image_ImageFailed(object sender, ExceptionRoutedEventArgs e)
         {
+            loadingBox.Visibility = Visibility.Collapsed;
+            loadingProgessBar.Visibility = Visibility.Collapsed;
+
             MessageBox.Show(string.Format(AppResources.ImageFailedText, e.ErrorException.Message));
         }
 
@@ -140,7 +143,15 @@ namespace MyPlaces
             else
             {
                 SaveImageToLocalStorage(tempImage);
-                await LoadImageFromLocalStorage();
+                try
+                {
+                    await LoadImageFromLocalStorage();
+                }
+                catch (HttpRequestException ex)
+                {
+                    MessageBox.Show(string.Format(AppResources.ImageFailedText, ex.Message));
+                    return;
+                }
             }
 
             MessageBox.Show(AppResources.WallpaperSetText, AppResources.WallpaperSetTitle, MessageBoxButton.OK);
@@ -190,12 +201,14 @@ namespace MyPlaces
             {
                 if (!iso.FileExists(fileName))
                 {
-                    using (var file = iso.CreateFile(fileName))
+                    using (var client = new HttpClient())
                     {
-                        var client = new HttpClient();
                         var fileBytes = await client.GetByteArrayAsync(uri);
 
-                        await file.WriteAsync(fileBytes, 0, fileBytes.Length);
+                        using (var file = iso.CreateFile(fileName))
+                        {
+                            await file.WriteAsync(fileBytes, 0, fileBytes.Length);
+                        }
                     }
                 }
             }

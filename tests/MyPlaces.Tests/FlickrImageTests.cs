@@ -1,4 +1,6 @@
+using System;
 using System.Collections.Generic;
+using System.Globalization;
 using System.Linq;
 using System.Net;
 using System.Net.Http;
@@ -29,14 +31,14 @@ namespace MyPlaces.Tests
         }
 
         // Searches as the Photos page does, with the stand-in listening on a free port
-        private static async Task<List<FlickrImage>> SearchThroughTheStandIn(string apiKey)
+        private static async Task<List<FlickrImage>> SearchThroughTheStandIn(string apiKey, string searchDistance = "3")
         {
             int port = FreePort();
             var flickr = FlickrApiStandIn.Start(port);
             try
             {
                 UseProxy(port);
-                return await FlickrImage.GetFlickrImages(apiKey, "", "3", "4%2C5%2C6%2C7", Latitude, Longitude);
+                return await FlickrImage.GetFlickrImages(apiKey, "", searchDistance, "4%2C5%2C6%2C7", Latitude, Longitude);
             }
             finally
             {
@@ -60,6 +62,28 @@ namespace MyPlaces.Tests
             };
             Assert.Equal(expected.Select(url => url + "_n.jpg"), images.Select(image => image.Image320.ToString()));
             Assert.Equal(expected.Select(url => url + "_b.jpg"), images.Select(image => image.Image1024.ToString()));
+        }
+
+        [Fact]
+        public async Task GetFlickrImages_WithAFractionalDistanceSavedUnderADecimalComma_SearchesThatRadius()
+        {
+            var culture = (CultureInfo)CultureInfo.InvariantCulture.Clone();
+            culture.NumberFormat.NumberDecimalSeparator = ",";
+            CultureInfo savedCulture = CultureInfo.CurrentCulture;
+            CultureInfo.CurrentCulture = culture;
+            try
+            {
+                // What the settings page saves for 2.5 km on such a phone: "2,5"
+                var images = await SearchThroughTheStandIn("key", Math.Round(2.5, 1).ToString());
+
+                // Vysehrad lies 2.49 km away, Troja 3.3 km
+                var ids = images.Select(image => image.Image320.Segments.Last().Split('_')[0]);
+                Assert.Equal(new[] { "8100000001", "8100000002", "8100000003", "8100000005", "8100000006" }, ids);
+            }
+            finally
+            {
+                CultureInfo.CurrentCulture = savedCulture;
+            }
         }
 
         [Fact]

@@ -90,7 +90,7 @@ namespace MyPlaces
             var baseUrl2 = string.Format(baseUrl, flickrApiKey, 
                 latitude.ToString(format), 
                 longitude.ToString(format), 
-                searchDistance.ToString(format), 
+                Convert.ToDouble(searchDistance).ToString(format), 
                 license, keyword);
 
             return baseUrl2;
