@@ -18,7 +18,7 @@ using System.ComponentModel;
 
 namespace MyPlaces
 {
-    public partial class Page1 : PhoneApplicationPage
+    public partial class SettingsPage : PhoneApplicationPage
     {
         #region Settings Variables
 
@@ -32,7 +32,7 @@ namespace MyPlaces
 
         #region Get and Set Settings Data
 
-        public Page1()
+        public SettingsPage()
         {
             InitializeComponent();
             FlickrLicenseViewModel vm = new FlickrLicenseViewModel();
