@@ -64,7 +64,7 @@ namespace MyPlaces
 
             Loaded += MainPage_Loaded;
 
-            BuildLocalizedApplicatonBar();
+            BuildLocalizedApplicationBar();
         }
 
 
@@ -457,7 +457,7 @@ namespace MyPlaces
 
 
 
-        private void BuildLocalizedApplicatonBar()
+        private void BuildLocalizedApplicationBar()
         {
             ApplicationBar = new ApplicationBar();
 

@@ -26,10 +26,10 @@ namespace MyPlaces
         public RecordAudio()
         {
             InitializeComponent();
-            BuildLocalizedApplicatonBar();
+            BuildLocalizedApplicationBar();
         }
 
-        private void BuildLocalizedApplicatonBar()
+        private void BuildLocalizedApplicationBar()
         {
             ApplicationBar = new ApplicationBar();
 

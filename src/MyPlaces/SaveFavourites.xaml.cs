@@ -69,13 +69,13 @@ namespace MyPlaces
         {
             InitializeComponent();
             categoryList.ItemsSource = Categories;
-            categoryList.SummaryForSelectedItemsDelegate += SumarizeItems;
+            categoryList.SummaryForSelectedItemsDelegate += SummarizeItems;
 
             cameraCaptureTask = new CameraCaptureTask();
             cameraCaptureTask.Completed += new System.EventHandler<PhotoResult>(cameraCaptureTask_Completed);
         }
 
-        private string SumarizeItems(IList items)
+        private string SummarizeItems(IList items)
         {
             if (items != null && items.Count > 0)
             {

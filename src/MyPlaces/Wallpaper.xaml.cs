@@ -64,7 +64,7 @@ namespace MyPlaces
             base.OnNavigatedTo(e);
 
             loadingBox.Visibility = Visibility.Visible;
-            loadingProgessBar.Visibility = Visibility.Visible;
+            loadingProgressBar.Visibility = Visibility.Visible;
 
             _local = Convert.ToString(NavigationContext.QueryString["local"]);
             if (_local == "yes")
@@ -105,7 +105,7 @@ namespace MyPlaces
                     fullImage.Source = bitmap;
 
                     loadingBox.Visibility = Visibility.Collapsed;
-                    loadingProgessBar.Visibility = Visibility.Collapsed;
+                    loadingProgressBar.Visibility = Visibility.Collapsed;
 
                     tempImage = bitmap;
 
@@ -117,7 +117,7 @@ namespace MyPlaces
         private void image_ImageFailed(object sender, ExceptionRoutedEventArgs e)
         {
             loadingBox.Visibility = Visibility.Collapsed;
-            loadingProgessBar.Visibility = Visibility.Collapsed;
+            loadingProgressBar.Visibility = Visibility.Collapsed;
 
             MessageBox.Show(string.Format(AppResources.ImageFailedText, e.ErrorException.Message));
         }
@@ -127,7 +127,7 @@ namespace MyPlaces
             fullImage.Source = (BitmapImage)sender;
 
             loadingBox.Visibility = Visibility.Collapsed;
-            loadingProgessBar.Visibility = Visibility.Collapsed;
+            loadingProgressBar.Visibility = Visibility.Collapsed;
 
             tempImage = (BitmapImage)sender;
 
