@@ -98,7 +98,7 @@ namespace MyPlaces
             SystemTray.ProgressIndicator.Text = AppResources.LoadingFavouritesText;
 
             favourites.Clear();
-            List<FavouriteItem> stuff = new List<FavouriteItem>();
+            List<FavouriteItem> favouriteItems = new List<FavouriteItem>();
 
             using (IsolatedStorageFile storage = IsolatedStorageFile.GetUserStoreForApplication())
             {
@@ -107,12 +107,12 @@ namespace MyPlaces
                     using (IsolatedStorageFileStream stream = storage.OpenFile("favouriteItems.json", System.IO.FileMode.Open))
                     {
                         BinaryReader sr = new BinaryReader(stream);
-                        string datas_rd = sr.ReadString();
-                        stuff = JsonConvert.DeserializeObject<List<FavouriteItem>>(datas_rd);
+                        string content = sr.ReadString();
+                        favouriteItems = JsonConvert.DeserializeObject<List<FavouriteItem>>(content);
 
                     }
 
-                    foreach (FavouriteItem item in stuff)
+                    foreach (FavouriteItem item in favouriteItems)
                     {
                         NumberFormatInfo provider = new NumberFormatInfo();
                         provider.NumberDecimalSeparator = ",";
@@ -121,11 +121,11 @@ namespace MyPlaces
                         string latitude = koordinaty.Substring(0, (koordinaty.IndexOf(" &")));
                         string longitude = koordinaty.Substring(koordinaty.IndexOf("& ") + 2, (koordinaty.Length - (koordinaty.IndexOf("& ") + 2)));
 
-                        GeoCoordinate ss = new GeoCoordinate(Convert.ToDouble(latitude), Convert.ToDouble(longitude));
-                        FavouritePlaces ol = new FavouritePlaces();
-                        ol.Name = item.Name;
-                        ol.Coordinate = ss;
-                        favourites.Add(ol);
+                        GeoCoordinate coordinate = new GeoCoordinate(Convert.ToDouble(latitude), Convert.ToDouble(longitude));
+                        FavouritePlaces place = new FavouritePlaces();
+                        place.Name = item.Name;
+                        place.Coordinate = coordinate;
+                        favourites.Add(place);
                     }
 
                 }
@@ -135,9 +135,9 @@ namespace MyPlaces
 
             if (favourites.Count > 0)
             {
-                var kl = MyPlacesMap.GetChildren();
-                var test = kl.FirstOrDefault(p => p.GetType() == typeof(MapItemsControl)) as MapItemsControl;
-                test.ItemsSource = favourites;
+                var children = MyPlacesMap.GetChildren();
+                var itemsControl = children.FirstOrDefault(p => p.GetType() == typeof(MapItemsControl)) as MapItemsControl;
+                itemsControl.ItemsSource = favourites;
             }
             
             SetProgressIndicator(false);
@@ -285,19 +285,19 @@ namespace MyPlaces
         }
 
 
-        private int temp = 0;
+        private int positionUpdates = 0;
         void watcher_PositionChanged(object sender, GeoPositionChangedEventArgs<GeoCoordinate> e)
         {
 
             GeoCoordinate _gps = new GeoCoordinate(e.Position.Location.Latitude, e.Position.Location.Longitude);
 
-            if (temp > 0)
+            if (positionUpdates > 0)
             {
                 zoomLevel = MyPlacesMap.ZoomLevel;
             }
                 MyPlacesMap.SetView(_gps, zoomLevel);
             
-            temp++;
+            positionUpdates++;
             ShowMe(_gps);
             coordinatesToSend = _gps;
         }
@@ -462,16 +462,16 @@ namespace MyPlaces
             ApplicationBar = new ApplicationBar();
 
             ApplicationBarIconButton listButton = new ApplicationBarIconButton(new Uri("/Assets/icons/appbar.list.png", UriKind.Relative));
-            ApplicationBarIconButton djPhotos = new ApplicationBarIconButton(new Uri("/Assets/icons/appbar.image.light.png", UriKind.Relative));
+            ApplicationBarIconButton photosButton = new ApplicationBarIconButton(new Uri("/Assets/icons/appbar.image.light.png", UriKind.Relative));
             
 
             listButton.Text = AppResources.ListButtonText;
-            djPhotos.Text = AppResources.ImageButtonText;
+            photosButton.Text = AppResources.ImageButtonText;
             
 
 
             ApplicationBar.Buttons.Add(listButton);
-            ApplicationBar.Buttons.Add(djPhotos);
+            ApplicationBar.Buttons.Add(photosButton);
 
             ApplicationBarMenuItem settingsItem = new ApplicationBarMenuItem(AppResources.SettingsItemText);           
             ApplicationBarMenuItem helpItem = new ApplicationBarMenuItem(AppResources.HelpItemText);
@@ -483,7 +483,7 @@ namespace MyPlaces
 
 
             listButton.Click += appBarListButton_Click;
-            djPhotos.Click += appBarPhotosButton_Click;
+            photosButton.Click += appBarPhotosButton_Click;
 
             settingsItem.Click += settingsItem_Click;
             helpItem.Click += helpItem_Click;

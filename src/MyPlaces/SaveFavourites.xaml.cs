@@ -44,7 +44,7 @@ namespace MyPlaces
         };
 
         private List<FlickrImage> tempList = new List<FlickrImage>();
-        private List<String> tempString = new List<string>();
+        private List<String> selectedCategories = new List<string>();
         private List<SoundData> soundNotes = new List<SoundData>();
         private List<SoundData> tempSoundNotes = new List<SoundData>();
 
@@ -55,7 +55,7 @@ namespace MyPlaces
         List<BitmapImage> tempCameraPhotosList = new List<BitmapImage>();
         List<BitmapImage> CameraPhotosList = new List<BitmapImage>();
 
-        List<FavouriteItem> FavouriteItem = new List<FavouriteItem>();
+        List<FavouriteItem> favouriteItems = new List<FavouriteItem>();
         private FavouriteItem item = new FavouriteItem();
 
         private bool loadedPhotos = false;
@@ -411,7 +411,7 @@ namespace MyPlaces
                             BinaryReader _reader = new BinaryReader(_stream);
                             var _content = _reader.ReadString();
 
-                            FavouriteItem = JsonConvert.DeserializeObject<List<FavouriteItem>>(_content);
+                            favouriteItems = JsonConvert.DeserializeObject<List<FavouriteItem>>(_content);
                         }
                     }
 
@@ -424,7 +424,7 @@ namespace MyPlaces
                         BinaryReader _reader = new BinaryReader(_stream);
                         var _content = _reader.ReadString();
 
-                        FavouriteItem = JsonConvert.DeserializeObject<List<FavouriteItem>>(_content);
+                        favouriteItems = JsonConvert.DeserializeObject<List<FavouriteItem>>(_content);
                     }
 
                     SaveFavouriteObject();
@@ -442,12 +442,12 @@ namespace MyPlaces
                     {
                         foreach (object x in categoryList.SelectedItems)
                         {
-                            tempString.Add((string)x);
+                            selectedCategories.Add((string)x);
                         }
                     }
                     catch (Exception)
                     {
-                        tempString = null;
+                        selectedCategories = null;
                     }
 
                     try
@@ -506,14 +506,14 @@ namespace MyPlaces
 
                     if (editationMode)
                     {
-                        FavouriteItem.RemoveAt(_index);
+                        favouriteItems.RemoveAt(_index);
 
-                        FavouriteItem.Add(new FavouriteItem
+                        favouriteItems.Add(new FavouriteItem
                         {
                             Name = this.PlaceName.Text,
                             Description = this.PlaceDescription.Text,
                             Coordinates = coordinatesText.Text,
-                            Categories = tempString,
+                            Categories = selectedCategories,
                             FlickrImageList = tempList,
                             CameraPhotosList = tempNames,
                             SoundNotesList = tempSoundNotes
@@ -521,12 +521,12 @@ namespace MyPlaces
                     }
                     else
                     {
-                        FavouriteItem.Add(new FavouriteItem
+                        favouriteItems.Add(new FavouriteItem
                         {
                             Name = this.PlaceName.Text,
                             Description = this.PlaceDescription.Text,
                             Coordinates = coordinatesText.Text,
-                            Categories = tempString,
+                            Categories = selectedCategories,
                             FlickrImageList = Photos.flickrList,
                             CameraPhotosList = photoNames,
                             SoundNotesList = soundNotes
@@ -536,7 +536,7 @@ namespace MyPlaces
                     using (IsolatedStorageFileStream _stream = isolationContainer.OpenFile("favouriteItems.json", FileMode.Create))
                     {
                         var _writer = new BinaryWriter(_stream);
-                        var _json = JsonConvert.SerializeObject(FavouriteItem);
+                        var _json = JsonConvert.SerializeObject(favouriteItems);
                         _writer.Write(_json);
                         _writer.Close();
                     }
@@ -546,12 +546,12 @@ namespace MyPlaces
 
                     if (editationMode)
                     {
-                        int item = FavouriteItem.Count - 1;
+                        int item = favouriteItems.Count - 1;
                         try
                         {
                             if (Photos.flickrList != null)
                                 Photos.flickrList.Clear();
-                            FavouriteItem.Clear();
+                            favouriteItems.Clear();
                             if (tempList != null)
                                 tempList.Clear();
                             if (tempNames != null)
@@ -579,7 +579,7 @@ namespace MyPlaces
                         try
                         {
                             Photos.flickrList.Clear();
-                            FavouriteItem.Clear();
+                            favouriteItems.Clear();
                             photoNames.Clear();
                             soundNotes.Clear();
                             RecordAudio.soundNote = null;
@@ -694,10 +694,10 @@ namespace MyPlaces
             {
                 using (var stream = iso.CreateFile(name))
                 {
-                    var imgg = new BitmapImage();
+                    var bitmap = new BitmapImage();
                     image.Seek(0, SeekOrigin.Begin);
-                    imgg.SetSource(image);
-                    WriteableBitmap wb = new WriteableBitmap(imgg);
+                    bitmap.SetSource(image);
+                    WriteableBitmap wb = new WriteableBitmap(bitmap);
                     wb.SaveJpeg(stream, wb.PixelWidth, wb.PixelHeight, 0, 100);
                     stream.Close();
                 }
@@ -713,7 +713,7 @@ namespace MyPlaces
             }
         }
 
-        private void Image_Hold_1(object sender, System.Windows.Input.GestureEventArgs e)
+        private void CameraImage_Hold(object sender, System.Windows.Input.GestureEventArgs e)
         {
             var container = (sender as Image).DataContext;
             var item = CameraImages.Items.IndexOf(container);

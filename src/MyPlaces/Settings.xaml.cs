@@ -62,8 +62,8 @@ namespace MyPlaces
 
         private void ts_Loaded(object sender, RoutedEventArgs e)
         {
-            List<string> _licenseToggles = Settings.ReadXmlSettings();
-            string licenses = _licenseToggles[3].Replace("%2C", "");
+            List<string> _settings = Settings.ReadXmlSettings();
+            string licenses = _settings[3].Replace("%2C", "");
             char[] licenseChar = licenses.ToCharArray();
             List<int> onLicenses = new List<int>();
             foreach (char i in licenseChar)
@@ -71,9 +71,9 @@ namespace MyPlaces
                 onLicenses.Add((int)Char.GetNumericValue(i));
             }
             ToggleSwitch ts = sender as ToggleSwitch;
-            if (onLicenses.Contains(tempIndex)) ts.IsChecked = true;
+            if (onLicenses.Contains(licenseIndex)) ts.IsChecked = true;
             else ts.IsChecked = false;
-            tempIndex++;
+            licenseIndex++;
         }
         #endregion
         #endregion
@@ -161,7 +161,7 @@ namespace MyPlaces
         }
 
         string allowedLicenses;
-        int tempIndex = 0;
+        int licenseIndex = 0;
 
         private T FindFirstElementInVisualTree<T>(DependencyObject parentElement) where T : DependencyObject
         {
