@@ -114,10 +114,7 @@ namespace MyPlaces
 
                     foreach (FavouriteItem item in favouriteItems)
                     {
-                        NumberFormatInfo provider = new NumberFormatInfo();
-                        provider.NumberDecimalSeparator = ",";
-
-                        string koordinaty = item.Coordinates.ToString();
+                        string koordinaty = item.Coordinates;
                         string latitude = koordinaty.Substring(0, (koordinaty.IndexOf(" &")));
                         string longitude = koordinaty.Substring(koordinaty.IndexOf("& ") + 2, (koordinaty.Length - (koordinaty.IndexOf("& ") + 2)));
 
@@ -306,13 +303,11 @@ namespace MyPlaces
         private void Pushpin_Tap(object sender, GestureEventArgs e)
         {
             Pushpin _pushpin = sender as Pushpin;
-            int indexer;
             for (int i = 0; i < favourites.Count; i++)
             {
                 if (favourites[i].Name == (_pushpin.Content).ToString())
                 {
-                    indexer = i;
-                    string url = String.Format("/FavouriteListDetail.xaml?index={0}&map=yes", indexer);
+                    string url = String.Format("/FavouriteListDetail.xaml?index={0}&map=yes", i);
                     NavigationService.Navigate(new Uri(url, UriKind.Relative));
                     return;
                 }
@@ -326,7 +321,6 @@ namespace MyPlaces
         private void MyPlacesMap_Hold(object sender, GestureEventArgs e)
         {
             Point point = e.GetPosition(MyPlacesMap);
-            fakeCoordinates = null;
             fakeCoordinates = MyPlacesMap.ConvertViewportPointToGeoCoordinate(point);
             MapMenu();
         }
@@ -399,10 +393,7 @@ namespace MyPlaces
             ListBoxItem selected = (ListBoxItem)(sender as ListBox).SelectedItem;
             selected.Foreground = new SolidColorBrush(Colors.Red);
 
-            ListBox list = sender as ListBox;
-            ListBoxItem myselectedItem = (ListBoxItem)list.SelectedItem;
-
-            string selectedString = (myselectedItem.Content).ToString();
+            string selectedString = (selected.Content).ToString();
 
             switch (selectedString)
             {

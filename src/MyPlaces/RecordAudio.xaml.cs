@@ -67,7 +67,7 @@ namespace MyPlaces
                 soundNote = null;
                 SoundData sound = new SoundData();
                 sound.FilePath = string.Format("{0}.wav", DateTime.Now.ToFileTime());
-                sound.Title = (string)e.Result;
+                sound.Title = e.Result;
                 //Move recording from temp to persistent storage
                 using (IsolatedStorageFile iso = IsolatedStorageFile.GetUserStoreForApplication())
                 {

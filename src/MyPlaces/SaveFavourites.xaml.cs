@@ -212,8 +212,7 @@ namespace MyPlaces
                         tempList.Clear();
                         foreach (var x in item.FlickrImageList)
                         {
-                            var data = x as FlickrImage;
-                            tempList.Add(data);
+                            tempList.Add(x);
                         }
 
                         SelectedFlickrImages.DataContext = null;
@@ -227,8 +226,7 @@ namespace MyPlaces
                             tempList.Clear();
                             foreach (var x in Photos.flickrList)
                             {
-                                var data = x as FlickrImage;
-                                tempList.Add(data);
+                                tempList.Add(x);
                             }
 
                             SelectedFlickrImages.DataContext = null;
@@ -251,7 +249,7 @@ namespace MyPlaces
                             {
                                 foreach (var x in item.CameraPhotosList)
                                 {
-                                    var isf = isoStore.OpenFile(x.ToString(), FileMode.Open, FileAccess.Read);
+                                    var isf = isoStore.OpenFile(x, FileMode.Open, FileAccess.Read);
                                     try
                                     {
                                         var bImg = new BitmapImage();
@@ -264,7 +262,7 @@ namespace MyPlaces
                                             isf.Dispose();
                                     }
 
-                                    tempNames.Add(x.ToString());
+                                    tempNames.Add(x);
                                 }
                             }
                             finally
@@ -726,7 +724,7 @@ namespace MyPlaces
                 {
                     using (var myIsolatedStorage = IsolatedStorageFile.GetUserStoreForApplication())
                     {
-                        myIsolatedStorage.DeleteFile(photoNames[item].ToString());
+                        myIsolatedStorage.DeleteFile(photoNames[item]);
                     }
 
                     CameraPhotosList.RemoveAt(item);
@@ -745,7 +743,7 @@ namespace MyPlaces
                 {
                     using (var myIsolatedStorage = IsolatedStorageFile.GetUserStoreForApplication())
                     {
-                        myIsolatedStorage.DeleteFile(tempNames[item].ToString());
+                        myIsolatedStorage.DeleteFile(tempNames[item]);
                     }
 
                     tempCameraPhotosList.RemoveAt(item);

@@ -139,7 +139,7 @@ namespace MyPlaces
             // Build API compatible licence string
             for (int i = 0; i < _licenses.Count; i++)
             {
-                allowedLicenses += _licenses[i].ToString();
+                allowedLicenses += _licenses[i];
                 if (!(i == _licenses.Count - 1)) allowedLicenses += "%2C";
             }
 

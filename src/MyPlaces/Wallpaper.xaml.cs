@@ -66,16 +66,16 @@ namespace MyPlaces
             loadingBox.Visibility = Visibility.Visible;
             loadingProgressBar.Visibility = Visibility.Visible;
 
-            _local = Convert.ToString(NavigationContext.QueryString["local"]);
+            _local = NavigationContext.QueryString["local"];
             if (_local == "yes")
             {
-                _url = Convert.ToString(NavigationContext.QueryString["url"]).Remove(0, 20);
+                _url = NavigationContext.QueryString["url"].Remove(0, 20);
                 _localUrl = _url;
                 ShowImage(true);
             }
             else
             {
-                _url = Convert.ToString(NavigationContext.QueryString["url"]);
+                _url = NavigationContext.QueryString["url"];
                 ShowImage(false);
             }
         }

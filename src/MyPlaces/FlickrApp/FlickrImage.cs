@@ -32,9 +32,7 @@ namespace MyPlaces
 
                 string baseUrl = getBaseUrl(flickrApiKey, keyword, _searchDistance, license, latitude, longitude);
                 // get the Flickr data from the completed webrequest string
-                string str = await httpClient.GetStringAsync(baseUrl);
-
-                string jsonString = str;
+                string jsonString = await httpClient.GetStringAsync(baseUrl);
 
                 FlickrData flickrData = JsonConvert.DeserializeObject<FlickrData>(jsonString);
                 List<FlickrImage> flickrImages = new List<FlickrImage>();
@@ -63,7 +61,7 @@ namespace MyPlaces
                 return flickrImages;
 
             }
-            catch (Exception ex)
+            catch (Exception)
             {
                 return null;
             }
@@ -87,13 +85,11 @@ namespace MyPlaces
 
             var baseUrl = @"http://api.flickr.com/services/rest/?method=flickr.photos.search&api_key={0}&lat={1}&lon={2}&radius={3}&format=json&nojsoncallback=1&license={4}&text={5}";
 
-            var baseUrl2 = string.Format(baseUrl, flickrApiKey, 
+            return string.Format(baseUrl, flickrApiKey, 
                 latitude.ToString(format), 
                 longitude.ToString(format), 
                 Convert.ToDouble(searchDistance).ToString(format), 
                 license, keyword);
-
-            return baseUrl2;
         }
     }
 
