@@ -16,17 +16,15 @@ namespace MyPlaces
         {
             using (var store = IsolatedStorageFile.GetUserStoreForApplication())
             {
-                List<string> _settings = new List<string>();
-
                 // Check if settings are already set in the file, if not create settings
                 if (store.FileExists("settings.xml"))
                 {
-                    return _settings = ReadXmlSettingsData();
+                    return ReadXmlSettingsData();
                 }
                 else
                 {
                     CreateXmlSettingsFile("3", "true", "25", "4%2C5%2C6%2C7");
-                    return _settings = ReadXmlSettingsData();
+                    return ReadXmlSettingsData();
                 }
 
             }
